@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace UnificadorDeArquivosFiscais
+{
+    public partial class App : Application
+    {
+    }
+}
