@@ -254,10 +254,8 @@ namespace UnificadorDeArquivosFiscais
             _dataFinal = linhasProcessar[1].Pai.Substring(115, 8);
 
             var linha = PrimeiroRegistro(linhasProcessar);
-            // Replace swaps every occurrence of the old end date text in the line, not only the
-            // field at offset 115. If the start and end dates are equal, both fields take the new
-            // end date.
-            var linhaReplace = linha.Replace(linha.Substring(115, 8), _dataFinal);
+            // Only the end-date field at offset 115 takes the new end date; the start date stays.
+            var linhaReplace = linha.Remove(115, 8).Insert(115, _dataFinal);
             _writer.WriteLine(linhaReplace);
             _numeroLinhasBloco++;
             // Dictionary.Add throws on a repeated key, so each ValidarRegistroXX may run only once
@@ -369,7 +367,7 @@ namespace UnificadorDeArquivosFiscais
         public void ValidarRegistro61(List<Sintegra> linhas)
         {
             var numeroLinhas = 0;
-            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "61").GroupBy(x => x.Pai)
+            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "61" && ParteLinha(x.Pai, 0, 3) != "61R").GroupBy(x => x.Pai)
                 .Select(x => x.FirstOrDefault()).ToList();
             foreach (var linha in linhasProcessar)
             {
@@ -411,10 +409,10 @@ namespace UnificadorDeArquivosFiscais
         public void ValidarRegistro74(List<Sintegra> linhas)
         {
             var numeroLinhas = 0;
-            // Type 74 is deduplicated by the 14 characters starting at offset 8, not by the whole
-            // line. When two lines share that slice, only the first in input order is kept, even
-            // if the other fields differ.
-            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "74").GroupBy(x => x.Pai.Substring(8, 14))
+            // Type 74 is deduplicated by the product code (14 characters at offset 10), not by the
+            // whole line. When two lines share that code, only the first in input order is kept,
+            // even if the other fields differ.
+            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "74").GroupBy(x => x.Pai.Substring(10, 14))
                 .Select(x => x.FirstOrDefault()).ToList();
             foreach (var linha in linhasProcessar)
             {
@@ -428,9 +426,9 @@ namespace UnificadorDeArquivosFiscais
         public void ValidarRegistro75(List<Sintegra> linhas)
         {
             var numeroLinhas = 0;
-            // Type 75 is deduplicated on its first 31 characters, trimmed. Later lines with the
-            // same leading part are dropped.
-            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "75").GroupBy(x => x.Pai.Substring(0, 31).Trim())
+            // Type 75 is deduplicated on its first 32 characters (type, both dates and the product
+            // code), trimmed. Later lines with the same leading part are dropped.
+            var linhasProcessar = linhas.Where(x => ParteLinha(x.Pai, 0, 2) == "75").GroupBy(x => x.Pai.Substring(0, 32).Trim())
                 .Select(x => x.FirstOrDefault()).ToList();
             foreach (var linha in linhasProcessar)
             {
