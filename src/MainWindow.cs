@@ -66,11 +66,12 @@ namespace UnificadorDeArquivosFiscais
 
         private void UnificarArquivosSpedFiscal()
         {
+            UnificarSpedFiscal unificarSpedFiscal = null;
             try
             {
                 // The two paths are passed as typed, so an empty or hand-edited box reaches the
                 // merger unchecked.
-                UnificarSpedFiscal unificarSpedFiscal = new UnificarSpedFiscal(TxtArquivo1.Text, TxtArquivo2.Text);
+                unificarSpedFiscal = new UnificarSpedFiscal(TxtArquivo1.Text, TxtArquivo2.Text);
                 //Validação por Blocos
                 unificarSpedFiscal.ValidarRegistrosBloco0();
                 // Blocks are validated in the order they appear in the file, ending with block 9.
@@ -84,25 +85,26 @@ namespace UnificadorDeArquivosFiscais
                 unificarSpedFiscal.ValidarRegistroBloco1();
                 unificarSpedFiscal.ValidarRegistroBloco9();
 
-                // The file is closed only on success. If any block throws, execution jumps to the
-                // catch and this call is skipped.
+                // The file is closed before the message. If any block throws, the catch closes it.
                 unificarSpedFiscal.FecharConexaoArquivo();
                 MessageBox.Show("Sped Fiscal unificado com sucesso!");
             }
             catch (Exception)
             {
+                unificarSpedFiscal?.FecharConexaoArquivo();
                 MessageBox.Show("Existem problemas na estrutura dos arquivos, verifique!");
             }
         }
 
         private void UnificarArquivosSintegra()
         {
+            UnificarSintegra unificarSintegra = null;
             try
             {
-                UnificarSintegra unificarSintegra = new UnificarSintegra(TxtArquivo1.Text, TxtArquivo2.Text);
+                unificarSintegra = new UnificarSintegra(TxtArquivo1.Text, TxtArquivo2.Text);
 
                 // The Sintegra blocks run in order 1, 5, 6, 7, 8 and 9, and they share the same
-                // close-only-on-success path as the Sped Fiscal merge.
+                // close path as the Sped Fiscal merge.
                 unificarSintegra.ValidarBloco1();
                 unificarSintegra.ValidarBloco5();
                 unificarSintegra.ValidarBloco6();
@@ -114,6 +116,7 @@ namespace UnificadorDeArquivosFiscais
             }
             catch (Exception)
             {
+                unificarSintegra?.FecharConexaoArquivo();
                 MessageBox.Show("Existem problemas na estrutura dos arquivos, verifique!");
             }
         }

@@ -13,7 +13,8 @@ namespace UnificadorDeArquivosFiscais
         private readonly string _diretorio2;
         private readonly List<Sintegra> _sintegra = new List<Sintegra>();
         /// <summary>
-        /// _writer stays null when the save dialog returns no file name, and any write then throws.
+        /// _writer stays null when the save dialog is cancelled or returns no file name, and any write
+        /// then throws.
         /// </summary>
         private readonly StreamWriter _writer;
         private int _numeroLinhasBloco;
@@ -58,8 +59,8 @@ namespace UnificadorDeArquivosFiscais
                 InitialDirectory = string.Empty,
                 CheckPathExists = true
             };
-            diretorioSalvarArquivo.ShowDialog();
-            var diretorio = diretorioSalvarArquivo.FileName;
+            // A cancelled dialog gives no file name, so no file is created.
+            var diretorio = diretorioSalvarArquivo.ShowDialog() == true ? diretorioSalvarArquivo.FileName : "";
 
             string caminho = null;
 
@@ -80,7 +81,7 @@ namespace UnificadorDeArquivosFiscais
         /// </summary>
         public void FecharConexaoArquivo()
         {
-            _writer.Close();
+            _writer?.Close();
         }
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace UnificadorDeArquivosFiscais.Tests
         }
 
         [Fact]
-        public void DatasIguaisCodigosQueDiferemNoFimECaminhoVazio()
+        public void DatasIguaisCodigosQueDiferemNoFimCaminhoVazioESalvarCancelado()
         {
             var arquivo1 = new[]
             {
@@ -98,6 +98,14 @@ namespace UnificadorDeArquivosFiscais.Tests
             var unificarSintegra = new UnificarSintegra(Gravar(arquivo1), "");
             Assert.ThrowsAny<Exception>(() => unificarSintegra.ValidarBloco1());
             unificarSintegra.FecharConexaoArquivo();
+
+            // Cancelar o diálogo de salvar não grava o nome sugerido.
+            File.Delete("SINTEGRA_Unificado.txt");
+            Microsoft.Win32.SaveFileDialog.Cancelar = true;
+            var cancelado = new UnificarSintegra(Gravar(arquivo1), Gravar(arquivo2));
+            Microsoft.Win32.SaveFileDialog.Cancelar = false;
+            Assert.ThrowsAny<Exception>(() => cancelado.ValidarBloco1());
+            Assert.False(File.Exists("SINTEGRA_Unificado.txt"));
         }
     }
 }

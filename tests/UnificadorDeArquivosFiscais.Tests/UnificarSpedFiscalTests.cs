@@ -178,11 +178,18 @@ namespace UnificadorDeArquivosFiscais.Tests
         }
 
         [Fact]
-        public void ArquivoQueNaoComecaPeloRegistro0000EErroDeEstrutura()
+        public void ArquivoQueNaoComecaPeloRegistro0000ESalvarCanceladoSaoErros()
         {
             var semCabecalho = Gravar(Arquivo1.Substring(Arquivo1.IndexOf('\n') + 1));
 
             Assert.Throws<InvalidDataException>(() => new UnificarSpedFiscal(semCabecalho, Gravar(Arquivo2)));
+
+            File.Delete("SPED_FISCAL_Unificado.txt");
+            Microsoft.Win32.SaveFileDialog.Cancelar = true;
+            var cancelado = new UnificarSpedFiscal(Gravar(Arquivo1), Gravar(Arquivo2));
+            Microsoft.Win32.SaveFileDialog.Cancelar = false;
+            Assert.ThrowsAny<System.Exception>(() => cancelado.ValidarRegistrosBloco0());
+            Assert.False(File.Exists("SPED_FISCAL_Unificado.txt"));
         }
     }
 }
