@@ -111,11 +111,9 @@ namespace UnificadorDeArquivosFiscais
             return arquivoUnificado;
         }
 
-        private string ParteLinha(string linha, int posicao1, int posicao2)
+        private string ParteLinha(string linha, int posicao, int tamanho)
         {
-            // The second argument is a length, not an end index, so (4, 11) reads 11 characters
-            // starting at offset 4.
-            return linha.Substring(posicao1, posicao2);
+            return linha.Substring(posicao, tamanho);
         }
 
         public string ParteLinhaPorCampo(string linha, int posicao)
@@ -137,17 +135,17 @@ namespace UnificadorDeArquivosFiscais
         /// <param name="bloco"></param>
         public void ValidarBloco(string bloco)
         {
-            var SUperProcessado = UnirArquivos();
+            var arquivoUnificado = UnirArquivos();
             // Only lines whose first character equals the block digit are kept. The first file's
             // lines come before the second's, so "first" in every later GroupBy means the first
             // file wins.
-            var superProcessado = SUperProcessado.Where(x => ParteLinha(x, 0, 1) == bloco).ToList();
+            var linhasBloco = arquivoUnificado.Where(x => ParteLinha(x, 0, 1) == bloco).ToList();
             var sintegraAux = new Sintegra();
             // _sintegra is shared across blocks, so it is cleared each call. Every ValidarBlocoN
             // reads only the block just built.
             _sintegra.Clear();
             var numeroLinha = 0;
-            foreach (var linha in superProcessado)
+            foreach (var linha in linhasBloco)
             {
                 // A line whose first three characters are a parent code starts a new group. Any
                 // pending group is stored first, so each parent owns the child lines that follow
@@ -184,7 +182,7 @@ namespace UnificadorDeArquivosFiscais
                 numeroLinha++;
                 // The last group is only stored here, on the final line. If the filtered block is
                 // empty the loop never runs and _sintegra stays empty.
-                if (superProcessado.Count == numeroLinha)
+                if (linhasBloco.Count == numeroLinha)
                 {
                     if (sintegraAux.Pai != null)
                     {
@@ -461,47 +459,47 @@ namespace UnificadorDeArquivosFiscais
         /// <param name="linhas"></param>
         public void ValidarRegistro90(List<Sintegra> linhas)
         {
-            string guid;
+            string quantidade;
             int contador = 0;
 
             #region Tipo 50
 
-            guid = Convert.ToString(
+            quantidade = Convert.ToString(
                 _linhasRegistros.Where(x => x.Key == "50").Select(x => x.Value).FirstOrDefault());
-            contador += Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
+            contador += Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
             // The first 30 characters of the block 9 line are reused as the prefix of both summary
             // lines. Each type is followed by its count padded to 8 digits; a missing key reads as
             // 0 and gives 00000000.
-            var linha50 = PrimeiroRegistro(linhas).Substring(0, 30);
-            linha50 = linha50 + "50" + guid;
+            var linha90 = PrimeiroRegistro(linhas).Substring(0, 30);
+            linha90 = linha90 + "50" + quantidade;
             #endregion
 
             #region Tipo 51
 
-            guid = Convert.ToString(
+            quantidade = Convert.ToString(
                 _linhasRegistros.Where(x => x.Key == "51").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "51" + guid;
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "51" + quantidade;
 
             #endregion
 
             #region Tipo 53
 
-            guid = Convert.ToString(_linhasRegistros.Where(x => x.Key == "53").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "53" + guid;
+            quantidade = Convert.ToString(_linhasRegistros.Where(x => x.Key == "53").Select(x => x.Value).FirstOrDefault());
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "53" + quantidade;
             #endregion
 
             #region Tipo 54
 
-            guid = Convert.ToString(
+            quantidade = Convert.ToString(
                 _linhasRegistros.Where(x => x.Key == "54").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "54" + guid;
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "54" + quantidade;
             #endregion
 
             #region Tipo 60
@@ -509,52 +507,52 @@ namespace UnificadorDeArquivosFiscais
             // Register 60 totals the 60M lines with their 60A/60D/60I children plus the 60R lines,
             // all reported under the single "60" code. For example, 2 60M lines with 5 children
             // and 3 60R lines give 10, written as 00000010.
-            guid = Convert.ToString(
+            quantidade = Convert.ToString(
                 _linhasRegistros.Where(x => x.Key == "60").Select(x => x.Value).FirstOrDefault()
                 + _linhasRegistros.Where(x => x.Key == "60R").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "60" + guid;
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "60" + quantidade;
             #endregion
 
             #region Tipo 61
 
             // Likewise, 61 and 61R are summed under the "61" code.
-            guid = Convert.ToString(
+            quantidade = Convert.ToString(
                 _linhasRegistros.Where(x => x.Key == "61").Select(x => x.Value).FirstOrDefault()
                 + _linhasRegistros.Where(x => x.Key == "61R").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "61" + guid;
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "61" + quantidade;
             #endregion
 
             #region Tipo 70
 
-            guid = Convert.ToString(_linhasRegistros.Where(x => x.Key == "70").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "70" + guid;
+            quantidade = Convert.ToString(_linhasRegistros.Where(x => x.Key == "70").Select(x => x.Value).FirstOrDefault());
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "70" + quantidade;
             #endregion
 
             #region Tipo 75
 
-            guid = Convert.ToString(_linhasRegistros.Where(x => x.Key == "75").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            linha50 = linha50 + "75" + guid;
+            quantidade = Convert.ToString(_linhasRegistros.Where(x => x.Key == "75").Select(x => x.Value).FirstOrDefault());
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            linha90 = linha90 + "75" + quantidade;
             #endregion
 
             #region Tipo 74
 
-            guid = Convert.ToString(_linhasRegistros.Where(x => x.Key == "74").Select(x => x.Value).FirstOrDefault());
-            contador = contador + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            // The trailing "2" is right-aligned, padded to width 6 here and width 76 on the 99
-            // line, to fill the line's fixed width.
-            var tipo = "2";
-            linha50 = linha50 + "74" + guid + tipo.PadLeft(6);
+            quantidade = Convert.ToString(_linhasRegistros.Where(x => x.Key == "74").Select(x => x.Value).FirstOrDefault());
+            contador = contador + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            // The trailing "2", the number of type 90 lines, is right-aligned, padded to width 6
+            // here and width 76 on the 99 line, to fill the line's fixed width.
+            var quantidadeRegistros90 = "2";
+            linha90 = linha90 + "74" + quantidade + quantidadeRegistros90.PadLeft(6);
 
-            _writer.WriteLine(linha50);
+            _writer.WriteLine(linha90);
             #endregion
 
             // The 4 added to the sum covers lines not counted in _linhasRegistros: the 10, 11 and
@@ -564,20 +562,20 @@ namespace UnificadorDeArquivosFiscais
 
             #region Tipo 88
 
-            guid = Convert.ToString(_linhasRegistros.Where(x => x.Key == "88").Select(x => x.Value)
+            quantidade = Convert.ToString(_linhasRegistros.Where(x => x.Key == "88").Select(x => x.Value)
                 .FirstOrDefault());
-            quantTotal = quantTotal + Convert.ToInt32(guid);
-            guid = guid.PadLeft(8, '0');
-            // linha50 is rebuilt from scratch for the second summary line. Concatenating onto null
+            quantTotal = quantTotal + Convert.ToInt32(quantidade);
+            quantidade = quantidade.PadLeft(8, '0');
+            // linha90 is rebuilt from scratch for the second summary line. Concatenating onto null
             // yields the following text alone.
-            linha50 = null;
-            linha50 = linha50 + PrimeiroRegistro(linhas).Substring(0, 30) + "88" + guid;
+            linha90 = null;
+            linha90 = linha90 + PrimeiroRegistro(linhas).Substring(0, 30) + "88" + quantidade;
 
             #endregion
 
-            linha50 = linha50 + "99" + quantTotal.ToString().PadLeft(8, '0') + tipo.PadLeft(76);
+            linha90 = linha90 + "99" + quantTotal.ToString().PadLeft(8, '0') + quantidadeRegistros90.PadLeft(76);
 
-            _writer.WriteLine(linha50);
+            _writer.WriteLine(linha90);
         }
     }
 }
