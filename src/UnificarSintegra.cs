@@ -161,8 +161,7 @@ namespace UnificadorDeArquivosFiscais
                         _sintegra.Add(sintegraAux);
                     }
 
-                    var sintegra = new Sintegra { Pai = linha };
-                    sintegraAux = sintegra;
+                    sintegraAux = new Sintegra { Pai = linha };
                 }
 
                 // Child lines attach to the current group. If a child comes before any parent, it
@@ -566,10 +565,8 @@ namespace UnificadorDeArquivosFiscais
                 .FirstOrDefault());
             quantTotal = quantTotal + Convert.ToInt32(quantidade);
             quantidade = quantidade.PadLeft(8, '0');
-            // linha90 is rebuilt from scratch for the second summary line. Concatenating onto null
-            // yields the following text alone.
-            linha90 = null;
-            linha90 = linha90 + PrimeiroRegistro(linhas).Substring(0, 30) + "88" + quantidade;
+            // linha90 is rebuilt from scratch for the second summary line.
+            linha90 = PrimeiroRegistro(linhas).Substring(0, 30) + "88" + quantidade;
 
             #endregion
 
